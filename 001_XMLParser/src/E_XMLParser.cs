@@ -67,7 +67,7 @@ namespace XMLParser
             {
                 // Only a missing file is caught here; a missing directory or malformed XML throws
                 // to the caller, unlike load.
-                xmlpath = path;
+                xmlpath = path + name;
                 xmlname = name;
                 // path and name are joined with no separator, so path must end with a slash, for
                 // example "C:/data/" + "config.xml".
