@@ -202,13 +202,12 @@ namespace UnityEngine
             return clone;
         }
 
-        /// Copies what Unity serializes: public fields, and every field of the engine's own
-        /// (stand-in) types, but none marked [NonSerialized]. UnityEvents stay as made.
+        /// Copies the public fields not marked [NonSerialized]; UnityEvents stay as made.
         static void CopyFields(object from, object to, Type type, Dictionary<Object, Object> map, int depth)
         {
             for (var t = type; t != null && t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component) && t != typeof(object); t = t.BaseType)
-                foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                    if (!f.IsDefined(typeof(NonSerializedAttribute), false) && (f.IsPublic || t.Assembly == typeof(Object).Assembly) && TryCopy(f.GetValue(from), map, depth, out var value))
+                foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.DeclaredOnly))
+                    if (!f.IsDefined(typeof(NonSerializedAttribute), false) && TryCopy(f.GetValue(from), map, depth, out var value))
                         f.SetValue(to, value);
         }
 
@@ -227,7 +226,10 @@ namespace UnityEngine
             {
                 var items = Array.CreateInstance(type.GetElementType(), array.Length);
                 for (int i = 0; i < array.Length; i++)
-                    if (TryCopy(array.GetValue(i), map, depth + 1, out var item)) items.SetValue(item, i);
+                {
+                    if (!TryCopy(array.GetValue(i), map, depth + 1, out var item)) return false;
+                    items.SetValue(item, i);
+                }
                 copy = items;
                 return true;
             }
@@ -235,7 +237,10 @@ namespace UnityEngine
             {
                 var items = (IList)Activator.CreateInstance(type);
                 foreach (var element in (IList)value)
-                    items.Add(TryCopy(element, map, depth + 1, out var item) ? item : null);
+                {
+                    if (!TryCopy(element, map, depth + 1, out var item)) return false;
+                    items.Add(item);
+                }
                 copy = items;
                 return true;
             }
