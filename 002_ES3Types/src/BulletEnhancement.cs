@@ -35,7 +35,7 @@ public class BulletEnhancement : InstantEnhancement
     {
         // Other weapon types only switch type and leave both prefab names as they are.
         m_master.SetWeaponType(WeaponType);
-        if(WeaponType == Player.EWeaponType.Launcher)
+        if(WeaponType == Player.EWeaponType.Bullet)
         {
             m_master.SetBulletPrefabName(BulletPrefabName);
         }

@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.Animations;
 
 /// <summary>
 /// Spawns a wave at the player every m_timer seconds, nonstop, because m_isRepeat is set.

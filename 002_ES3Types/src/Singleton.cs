@@ -1,0 +1,19 @@
+/// <summary>
+/// Plain (non-MonoBehaviour) singleton: the one T is made on first use of Instance.
+/// </summary>
+public class Singleton<T> where T : class, new()
+{
+    private static T m_instance;
+
+    public static T Instance
+    {
+        get
+        {
+            if (m_instance == null)
+            {
+                m_instance = new T();
+            }
+            return m_instance;
+        }
+    }
+}
