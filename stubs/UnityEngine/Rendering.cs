@@ -90,16 +90,41 @@ namespace UnityEngine
         public Vector3 GetPosition(int index) => m_positions[index];
     }
 
+    /// <summary>Keeps a point wherever its object has moved to, each frame while enabled and active.</summary>
     public class TrailRenderer : Renderer
     {
-        /// <summary>This stand-in keeps no trail points, so there is nothing to remove.</summary>
-        public void Clear() { }
+        static readonly List<TrailRenderer> s_trails = new List<TrailRenderer>();
+
+        readonly List<Vector3> m_points = new List<Vector3>();
+
+        static TrailRenderer()
+        {
+            Host.Tick += deltaTime =>
+            {
+                s_trails.RemoveAll(t => t == null);
+                foreach (var trail in s_trails)
+                    if (trail.enabled && trail.gameObject.activeInHierarchy
+                        && (trail.m_points.Count == 0 || trail.m_points[trail.m_points.Count - 1] != trail.transform.position))
+                        trail.m_points.Add(trail.transform.position);
+            };
+            Host.Cleared += s_trails.Clear;
+        }
+
+        public TrailRenderer() { s_trails.Add(this); }
+
+        public int positionCount => m_points.Count;
+
+        public Vector3 GetPosition(int index) => m_points[index];
+
+        public void Clear() { m_points.Clear(); }
     }
 
+    /// <summary>This stand-in emits nothing; it only keeps whether it was stopped.</summary>
     public class ParticleSystem : Component
     {
-        /// <summary>This stand-in emits nothing, so there is nothing to stop.</summary>
-        public void Stop() { }
+        public bool isStopped { get; private set; }
+
+        public void Stop() { isStopped = true; }
     }
 
     /// <summary>
