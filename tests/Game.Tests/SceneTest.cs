@@ -11,14 +11,20 @@ public abstract class SceneTest : IDisposable
 {
     protected readonly string m_saves = Path.Combine(Path.GetTempPath(), "GameTests-" + Guid.NewGuid().ToString("N"));
     protected readonly MainScene m_scene;
+    // The engine stand-in logs a script's exception and goes on, as Unity does: none may occur.
+    readonly TextWriter m_oldError = Console.Error;
+    readonly StringWriter m_errors = new StringWriter();
 
     protected SceneTest()
     {
+        Console.SetError(m_errors);
         m_scene = GameScene.Build(m_saves);
     }
 
     public void Dispose()
     {
+        Console.SetError(m_oldError);
+        Xunit.Assert.Equal("", m_errors.ToString());
         if (Directory.Exists(m_saves))
             Directory.Delete(m_saves, true);
     }
