@@ -46,6 +46,7 @@ public class MainScene : MonoBehaviour
         m_stageProgress = GetComponent<StageProgress>();
         Singleton<GameEvent>.Instance.GameEvent_StageClear.AddListener(OnStageClear);
         Singleton<GameEvent>.Instance.GameEvent_PlayerDidDie.AddListener(OnPlayerDidDie);
+        Singleton<GameEvent>.Instance.GameEvent_PlayerWillDie.AddListener(OnPlayerWillDie);
     }
 
     void Start()
@@ -178,6 +179,15 @@ public class MainScene : MonoBehaviour
         if (!player.IsSlient)
             SaveHighestScore(player);
         m_currentPlayer = null;
+    }
+
+    /// <summary>
+    /// A watched ad revives the player; a closed one ends the run.
+    /// </summary>
+    void OnPlayerWillDie(Player player)
+    {
+        HippoSDK.Instance.ShowRewardedAd(Singleton<GameEvent>.Instance.GameEvent_AdComplete.Invoke,
+            Singleton<GameEvent>.Instance.GameEvent_AdCancel.Invoke);
     }
 
     void SaveHighestScore(Player player)
