@@ -33,7 +33,6 @@ public class BulletEnhancement : InstantEnhancement
 
     protected override void OnTrigger()
     {
-        // Other weapon types only switch type and leave both prefab names as they are.
         m_master.SetWeaponType(WeaponType);
         if(WeaponType == Player.EWeaponType.Bullet)
         {

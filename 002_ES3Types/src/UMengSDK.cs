@@ -67,7 +67,8 @@ public class UMengSDK : MonoBehaviour
 
     protected bool OnApplicationWantsToQuit()
     {
-        if (MainScene.Instance.CurrentPlayer != null)
+        // An open results panel means the run was already sent.
+        if (MainScene.Instance.CurrentPlayer != null && !MainScene.Instance.IsForbidInput)
         {
             SetRunData(MainScene.Instance.CurrentPlayer);
             Upload();

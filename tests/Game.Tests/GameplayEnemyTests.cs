@@ -76,6 +76,24 @@ public class GameplayEnemyTests : GameplayTest
     }
 
     [Fact]
+    public void AnEnemyTakenAgainFromThePoolStartsAtRest()
+    {
+        StartQuiet();
+        var creator = m_scene.EnemyCreator;
+        creator.StartCreateEnemy(new StageSetting { TimeLimit = 30, WaveList = new List<EnemyWave> { Wave(Site.NearLine, 0, 0, 1, 1) } });
+        var enemy = creator.GetAllEnemies.Single();
+        Run(0.5f);
+        Factory.Destroy(enemy.transform);
+        creator.StopCreateEnemy();
+
+        creator.StartCreateEnemy(new StageSetting { TimeLimit = 30, WaveList = new List<EnemyWave> { Wave(Site.StasisCircle, 0, 0, 1, 1) } });
+        Assert.Same(enemy, creator.GetAllEnemies.Single());
+        var born = enemy.transform.position;
+        Run(1f);
+        Near(born, enemy.transform.position);
+    }
+
+    [Fact]
     public void ABulletHitCostsHPAndIsSpentAndTheHPBarFollowsAndShowsIt()
     {
         StartQuiet();

@@ -227,6 +227,7 @@ public class MenuAndRunTests : SceneTest
         GameScene.Click(Continue);
         Assert.Contains("Firebase event StoryData Stage=3", Log(() => Assert.True(Host.Quit())));
         Assert.Contains("Firebase event StoryData Stage=3", Log(ClearStage));
+        Assert.DoesNotContain("StoryData", Log(() => Assert.True(Host.Quit())));
     }
 
     [Fact]
