@@ -2,13 +2,14 @@ using UnityEngine;
 
 public class AudioManager : MonoBehaviour
 {
-    public static AudioManager Instance { get; private set; }
+    private static AudioManager m_instance;
+    public static AudioManager Instance { get { return m_instance; } }
 
     private AudioSource m_audioSource;
 
     void Awake()
     {
-        Instance = this;
+        m_instance = this;
         m_audioSource = gameObject.GetMissingComponent<AudioSource>();
     }
 

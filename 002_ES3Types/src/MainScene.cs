@@ -9,7 +9,8 @@ using EZCameraShake;
 /// </summary>
 public class MainScene : MonoBehaviour
 {
-    public static MainScene Instance { get; private set; }
+    private static MainScene m_instance;
+    public static MainScene Instance { get { return m_instance; } }
 
     public LayerSetting LayerSetting;
     public UISetting UISetting;
@@ -18,15 +19,16 @@ public class MainScene : MonoBehaviour
     public Camera UICamera;
     public string PlayerPrefabName = "Player";
     public float NextStageDelay = 3f;
+    public int StageIndex;
+    public bool IsForbidInput;
 
     private StageProgress m_stageProgress;
     private Player m_currentPlayer;
     private StageSetting m_currentStageSetting;
     private Coroutine m_nextStageCoroutine;
+    private float m_modeStartTime;
 
-    public int StageIndex { get; set; }
-    public bool IsForbidInput { get; set; }
-    public float ModeStartTime { get; private set; }
+    public float ModeStartTime { get { return m_modeStartTime; } }
 
     public Player CurrentPlayer { get { return m_currentPlayer; } }
     public StageSetting CurrentStageSetting { get { return m_currentStageSetting; } }
@@ -42,7 +44,7 @@ public class MainScene : MonoBehaviour
 
     void Awake()
     {
-        Instance = this;
+        m_instance = this;
         m_stageProgress = GetComponent<StageProgress>();
         Singleton<GameEvent>.Instance.GameEvent_StageClear.AddListener(OnStageClear);
         Singleton<GameEvent>.Instance.GameEvent_PlayerDidDie.AddListener(OnPlayerDidDie);
@@ -64,7 +66,7 @@ public class MainScene : MonoBehaviour
 
     public void SetModeStartTime()
     {
-        ModeStartTime = Time.time;
+        m_modeStartTime = Time.time;
     }
 
     /// <summary>

@@ -69,7 +69,7 @@ namespace DG.Tweening
 
     public struct Color2
     {
-        public Color ca, cb;
+        internal Color ca, cb;
 
         public Color2(Color ca, Color cb)
         {

@@ -92,8 +92,6 @@ namespace UnityEngine
 
         public GameObject gameObject => m_collider.gameObject;
 
-        public Transform transform => m_collider.transform;
-
         public ContactPoint2D[] contacts { get; }
     }
 

@@ -114,8 +114,6 @@ namespace UnityEngine
 
         public int positionCount => m_points.Count;
 
-        public Vector3 GetPosition(int index) => m_points[index];
-
         public void Clear() { m_points.Clear(); }
     }
 

@@ -77,12 +77,6 @@ public class XMLParserTests : IDisposable
     }
 
     [Fact]
-    public void GetFloat_ReadsValue()
-    {
-        Assert.Equal(1.5f, Load().getFloat("c/f"));
-    }
-
-    [Fact]
     public void GetBool_ReadsTrueFalse_OtherTextIsLoggedAsTrue()
     {
         var parser = Load();

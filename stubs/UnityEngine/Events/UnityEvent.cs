@@ -19,7 +19,6 @@ namespace UnityEngine.Events
     public class UnityEvent : UnityEventBase
     {
         public void AddListener(Action call) { Add(call); }
-        public void RemoveListener(Action call) { Remove(call); }
         public void Invoke() { foreach (Action call in Calls) call(); }
     }
 
@@ -33,7 +32,6 @@ namespace UnityEngine.Events
     public class UnityEvent<T0, T1> : UnityEventBase
     {
         public void AddListener(Action<T0, T1> call) { Add(call); }
-        public void RemoveListener(Action<T0, T1> call) { Remove(call); }
         public void Invoke(T0 arg0, T1 arg1) { foreach (Action<T0, T1> call in Calls) call(arg0, arg1); }
     }
 
@@ -47,7 +45,6 @@ namespace UnityEngine.Events
     public class UnityEvent<T0, T1, T2, T3> : UnityEventBase
     {
         public void AddListener(Action<T0, T1, T2, T3> call) { Add(call); }
-        public void RemoveListener(Action<T0, T1, T2, T3> call) { Remove(call); }
         public void Invoke(T0 arg0, T1 arg1, T2 arg2, T3 arg3) { foreach (Action<T0, T1, T2, T3> call in Calls) call(arg0, arg1, arg2, arg3); }
     }
 }
