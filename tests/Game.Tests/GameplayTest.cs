@@ -38,9 +38,10 @@ public abstract class GameplayTest : SceneTest
         Host.Step(GameScene.FrameTime);
     }
 
-    protected T Spawn<T>(string prefabName, Vector3 pos)
+    /// <summary>Spawns into the enemy layer unless another layer is given.</summary>
+    protected T Spawn<T>(string prefabName, Vector3 pos, Transform layer = null)
     {
-        return Factory.Instantiate(prefabName, pos, Quaternion.identity, Layers.EnemyLayer).GetComponent<T>();
+        return Factory.Instantiate(prefabName, pos, Quaternion.identity, layer ?? Layers.EnemyLayer).GetComponent<T>();
     }
 
     /// <summary>One frame with a tap: the player fires.</summary>
