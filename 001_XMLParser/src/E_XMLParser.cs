@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Xml;
 using UnityEngine;
 using System;
+using System.Globalization;
 
 namespace XMLParser
 {
@@ -124,9 +125,8 @@ namespace XMLParser
         {
             try
             {
-                // Convert.ToSingle uses the current culture, so on a system with a comma decimal
-                // separator "1.5" may fail to parse or parse differently.
-                return (Convert.ToSingle(xml.SelectSingleNode(path).InnerText));
+                // Read with the invariant culture, so "1.5" means the same on every system.
+                return (Convert.ToSingle(xml.SelectSingleNode(path).InnerText, CultureInfo.InvariantCulture));
             }
             catch (Exception e)
             {
@@ -151,18 +151,17 @@ namespace XMLParser
             try
             {
                 var result = xml.SelectSingleNode(path).InnerText;
-                if (result.ToString() == "true")
+                if (result.ToString().ToLowerInvariant() == "true" || result.ToString() == "1")
                     return true;
                 else
-                    if (result.ToString() == "false")
+                    if (result.ToString().ToLowerInvariant() == "false" || result.ToString() == "0")
                         return false;
                     else
                     {
                         Debug.LogError(xmlname + " | The value from xml path : \"" + path + "\" is not in correct format! Bool is an incorrect format.");
-                        // A value other than the exact lowercase "true" or "false" (for example
-                        // "True" or "1") is logged and read as true, so callers cannot tell a bad
-                        // value from a real true.
-                        return true;
+                        // A value other than true, false, 1 or 0 (in any case) is logged and read
+                        // as false, so a bad value never turns a setting on.
+                        return false;
                     }
             }
             catch (Exception e)
@@ -176,9 +175,9 @@ namespace XMLParser
                         if (e is System.OverflowException)
                             Debug.LogError(xmlname + " | The value from xml path : \"" + path + "\" is too large. Lower the value!");
 
-                // A missing node or a bad XPath also yields true, the same as the format-error
+                // A missing node or a bad XPath also yields false, the same as the format-error
                 // case above.
-                return true;
+                return false;
             }
         }
 
@@ -287,7 +286,7 @@ namespace XMLParser
                 {
                     try
                     {
-                        floats.Add(Convert.ToSingle(node.InnerText));
+                        floats.Add(Convert.ToSingle(node.InnerText, CultureInfo.InvariantCulture));
                     }
                     catch (Exception e)
                     {
@@ -367,9 +366,8 @@ namespace XMLParser
         {
             try
             {
-                // float.ToString() also uses the current culture, so a value saved here may not
-                // read back through getFloat on a machine with a different decimal separator.
-                xml.SelectSingleNode(path).InnerText = value.ToString();
+                // Written with the invariant culture, as getFloat reads it.
+                xml.SelectSingleNode(path).InnerText = value.ToString(CultureInfo.InvariantCulture);
                 xml.Save(xmlpath);
             }
             catch (Exception)

@@ -48,7 +48,10 @@ public abstract class EnemyMover : MonoBehaviour
 
     protected virtual void OnDespawned()
     {
-        // Removes only the mover, so a pooled enemy gets a fresh mover from its next site.
+        // Removes only the mover, so a pooled enemy gets a fresh mover from its next site; the
+        // kept stun tween goes with it.
+        if (m_electricTweener != null)
+            m_electricTweener.Kill();
         Destroy(this);
     }
 

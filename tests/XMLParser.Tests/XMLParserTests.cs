@@ -7,7 +7,7 @@ using XMLParser;
 
 public class XMLParserTests : IDisposable
 {
-    const string Xml = "<c><i>40000</i><f>1.5</f><t>true</t><u>false</u><b>yes</b><s>Ada</s>"
+    const string Xml = "<c><i>40000</i><f>1.5</f><t>true</t><u>false</u><v>False</v><z>0</z><b>yes</b><s>Ada</s>"
         + "<n>1</n><n>2</n><n>40000</n><w>0.5</w><w>2</w><a>z</a><a>x</a></c>";
     readonly string m_Root = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
     readonly string m_DataPath = Application.dataPath;
@@ -77,12 +77,15 @@ public class XMLParserTests : IDisposable
     }
 
     [Fact]
-    public void GetBool_ReadsTrueFalse_OtherTextIsLoggedAsTrue()
+    public void GetBool_ReadsTrueFalseInAnyCaseAndZero_OtherTextIsLoggedAsFalse()
     {
         var parser = Load();
         Assert.True(parser.getBool("c/t"));
         Assert.False(parser.getBool("c/u"));
-        Assert.True(parser.getBool("c/b"));
+        Assert.False(parser.getBool("c/v"));
+        Assert.False(parser.getBool("c/z"));
+        Assert.DoesNotContain("Bool is an incorrect format", m_Log.ToString());
+        Assert.False(parser.getBool("c/b"));
         Assert.Contains("Bool is an incorrect format", m_Log.ToString());
     }
 
@@ -103,9 +106,15 @@ public class XMLParserTests : IDisposable
     }
 
     [Fact]
-    public void GetFloatArray_ReadsAllNodes()
+    public void GetFloatAndFloatArray_ReadDotDecimals_InACommaCulture()
     {
-        Assert.Equal(new[] { 0.5f, 2f }, Load().getFloatArray("c/w"));
+        var comma = (CultureInfo)CultureInfo.InvariantCulture.Clone();
+        comma.NumberFormat.NumberDecimalSeparator = ",";
+        comma.NumberFormat.NumberGroupSeparator = ".";
+        CultureInfo.CurrentCulture = comma;
+        var parser = Load();
+        Assert.Equal(1.5f, parser.getFloat("c/f"));
+        Assert.Equal(new[] { 0.5f, 2f }, parser.getFloatArray("c/w"));
     }
 
     [Fact]
