@@ -151,10 +151,10 @@ namespace XMLParser
             try
             {
                 var result = xml.SelectSingleNode(path).InnerText;
-                if (result.ToString().ToLowerInvariant() == "true" || result.ToString() == "1")
+                if (result.ToLowerInvariant() == "true" || result == "1")
                     return true;
                 else
-                    if (result.ToString().ToLowerInvariant() == "false" || result.ToString() == "0")
+                    if (result.ToLowerInvariant() == "false" || result == "0")
                         return false;
                     else
                     {
@@ -224,7 +224,7 @@ namespace XMLParser
                         {
                             // One bad node aborts the whole read and returns null rather than
                             // skipping it, so callers must null-check even when most nodes parse.
-                            ints.Add((int)Convert.ToInt16(node.InnerText));
+                            ints.Add(Convert.ToInt16(node.InnerText));
                         }
                         catch (Exception e)
                         {
@@ -245,7 +245,7 @@ namespace XMLParser
                         {
                             try
                             {
-                                ints.Add((int)Convert.ToInt32(node.InnerText));
+                                ints.Add(Convert.ToInt32(node.InnerText));
                             }
                             catch (Exception e)
                             {
@@ -317,17 +317,17 @@ namespace XMLParser
         {
             try
             {
-                var name = new List<string>();
+                var strings = new List<string>();
 
                 // Nodes are read in document order, so the array keeps the order they have in the
                 // file.
                 XmlNodeList nodeList = xml.SelectNodes(path);
                 foreach (XmlNode node in nodeList)
                 {
-                    name.Add(node.InnerText);
+                    strings.Add(node.InnerText);
                 }
 
-                return name.ToArray();
+                return strings.ToArray();
             }
             catch (Exception e)
             {
