@@ -38,7 +38,7 @@ public class BulletsExplosion : Explosion
 
         for (int i = 0; i < config.BulletsCount; i++)
         {
-            var bullet = CreateABullet(config, randomAngle + i * delta);
+            CreateABullet(config, randomAngle + i * delta);
         }
     }
 }

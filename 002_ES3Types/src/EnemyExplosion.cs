@@ -16,7 +16,7 @@ public class EnemyExplosion : Explosion
         float delta = 360.0f / EnemyCount;
         for(int i=0; i < EnemyCount; i++)
         {
-            var enemy = CreateAnEnemy(EnemyName, randomAngle + i * delta);
+            CreateAnEnemy(EnemyName, randomAngle + i * delta);
         }
     }
 

@@ -88,14 +88,14 @@ public class Laser : MonoBehaviour
         if (hitInfo.collider != null)
         {
             Vector2 start = firePos;
-            float m_laserLength = (start - hitInfo.point).magnitude;
+            float laserLength = (start - hitInfo.point).magnitude;
 
             // A box as wide as the first line renderer is swept to the boundary along the beam's
             // angle, so it covers everything on the beam.
             RaycastHit2D[] aHits = Physics2D.BoxCastAll(firePos, new Vector2(m_lineRenderers[0].startWidth,
                 m_lineRenderers[0].startWidth),
                 Vector3.SignedAngle(Vector3.right, shootDirect, Vector3.forward),
-                shootDirect, m_laserLength, 1 << CommonValue.Layer_Enemy);
+                shootDirect, laserLength, 1 << CommonValue.Layer_Enemy);
 
             for (int i = 0; i < aHits.Length; i++)
             {

@@ -19,8 +19,8 @@ public class WaveEnhancement : TimerEnhancement
     protected override void OnTrigger()
     {
         base.OnTrigger();
-        var wave = Factory.Instantiate(WavePrefabName, m_master.transform.position,
-            Quaternion.identity, MainScene.Instance.LayerSetting.EffectLayer).GetComponent<Wave>();
+        Factory.Instantiate(WavePrefabName, m_master.transform.position,
+            Quaternion.identity, MainScene.Instance.LayerSetting.EffectLayer);
     }
 
     protected override void OnDestroy()

@@ -6,7 +6,7 @@ public class WaveExplosion : Explosion
 
     protected override void OnTrigger()
     {
-        var wave = Factory.Instantiate(WavePrefabName, m_hpContainer.transform.position,
-            Quaternion.identity, MainScene.Instance.LayerSetting.EffectLayer).GetComponent<Wave>();
+        Factory.Instantiate(WavePrefabName, m_hpContainer.transform.position,
+            Quaternion.identity, MainScene.Instance.LayerSetting.EffectLayer);
     }
 }
